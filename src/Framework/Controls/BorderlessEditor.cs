@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace DORVOVIK.Mobile.Framework.Controls
+{
+    /// <summary>
+    /// Adds no behaviour itself; its own type lets platform code style it.
+    /// </summary>
+    public class BorderlessEditor : Editor
+    {
+        public BorderlessEditor()
+        {
+        }
+    }
+}

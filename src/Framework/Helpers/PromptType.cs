@@ -1,0 +1,14 @@
+using Acr.UserDialogs;
+using DORVOVIK.Mobile.Framework.Models;
+
+namespace DORVOVIK.Mobile.Framework.Helpers
+{
+    /// <summary>
+    /// Whether a prompt takes a single-line entry or a multi-line editor.
+    /// </summary>
+    public enum PromptType
+    {
+        Entry,
+        Editor
+    }
+}

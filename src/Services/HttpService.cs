@@ -1,0 +1,20 @@
+using RestSharp.Authenticators;
+using RestSharp;
+
+namespace DORVOVIK.Mobile.Services
+{
+    public class HttpService
+    {
+        internal readonly IRestClient RestClient;
+        public const string BaseUrl = "http://203.0.113.10:8050/api/";
+
+        public HttpService()
+        {
+            RestClient = new RestClient(BaseUrl);
+            if (App.UserToken != null && !string.IsNullOrEmpty(App.UserToken.Token))
+            {
+                RestClient.Authenticator = new JwtAuthenticator(App.UserToken.Token);
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Prism.Mvvm;
+
+namespace DORVOVIK.Mobile.ViewModels
+{
+    public class SymptomsPageViewModel : BindableBase
+    {
+        public SymptomsPageViewModel()
+        {
+
+        }
+    }
+}
