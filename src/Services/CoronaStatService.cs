@@ -1,4 +1,3 @@
-using DORVOVIK.Mobile.Common;
 using DORVOVIK.Mobile.Models;
 using RestSharp;
 using System.Collections.Generic;

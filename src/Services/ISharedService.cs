@@ -1,5 +1,3 @@
-using DORVOVIK.Mobile.Common.Helpers;
-using DORVOVIK.Mobile.Common.Providers;
 using DORVOVIK.Mobile.Models;
 using System.Collections.Generic;
 

@@ -1,5 +1,3 @@
-using DORVOVIK.Mobile.Common.Extensions;
-using DORVOVIK.Mobile.Common.Providers;
 using DORVOVIK.Mobile.Models;
 using RestSharp;
 using System.Collections.Generic;

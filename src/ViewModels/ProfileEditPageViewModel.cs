@@ -2,6 +2,7 @@ using DORVOVIK.Mobile.Framework.Helpers;
 using DORVOVIK.Mobile.Framework.Validations;
 using DORVOVIK.Mobile.Models;
 using DORVOVIK.Mobile.Services;
+using MvvmHelpers;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;

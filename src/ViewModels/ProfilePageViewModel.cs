@@ -1,6 +1,5 @@
 using DORVOVIK.Mobile.Models;
 using DORVOVIK.Mobile.Services;
-using DORVOVIK.Mobile.Views.Controls;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Prism.Commands;

@@ -1,6 +1,7 @@
 using DORVOVIK.Mobile.Framework.Helpers;
 using DORVOVIK.Mobile.Models;
 using DORVOVIK.Mobile.Services;
+using MvvmHelpers;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Prism.AppModel;

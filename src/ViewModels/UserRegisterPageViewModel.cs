@@ -1,4 +1,3 @@
-using DORVOVIK.Mobile.Common;
 using DORVOVIK.Mobile.Framework.Validations;
 using DORVOVIK.Mobile.Services;
 using Prism.Commands;

@@ -1,5 +1,4 @@
 using DORVOVIK.Mobile.Framework.Helpers;
-using DORVOVIK.Mobile.RestProxies;
 using DORVOVIK.Mobile.Services;
 using DORVOVIK.Mobile.ViewModels;
 using Xamarin.Forms;

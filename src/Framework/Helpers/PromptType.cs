@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using DORVOVIK.Mobile.Framework.Models;
 
 namespace DORVOVIK.Mobile.Framework.Helpers
 {
