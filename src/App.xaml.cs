@@ -38,6 +38,7 @@ namespace DORVOVIK.Mobile
             containerRegistry.RegisterForNavigation<ScanScorePage>();
             containerRegistry.RegisterForNavigation<SettingsPage>();
 
+            containerRegistry.Register<IUserService, UserService>();
             containerRegistry.Register<ICoronaStatService, CoronaStatService>();
             containerRegistry.Register<ISharedService, SharedService>();
             containerRegistry.Register<IMessageService, MessageService>();

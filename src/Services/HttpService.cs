@@ -1,12 +1,13 @@
 using RestSharp.Authenticators;
 using RestSharp;
+using System;
 
 namespace DORVOVIK.Mobile.Services
 {
     public class HttpService
     {
         internal readonly IRestClient RestClient;
-        public const string BaseUrl = "http://203.0.113.10:8050/api/";
+        public static string BaseUrl => Environment.GetEnvironmentVariable("API_BASE_URL") ?? "http://203.0.113.10:8050/api/";
 
         public HttpService()
         {

@@ -1,4 +1,8 @@
+using DORVOVIK.Mobile.Models;
+using DORVOVIK.Mobile.Services;
 using Phone;
+using System;
+using System.Linq;
 using Prism.Navigation;
 using Xamarin.Forms;
 using Xunit;
@@ -14,6 +18,13 @@ namespace DORVOVIK.Mobile.Tests
     {
         protected static Handset Phone => Handset.Current;
 
+        static PhoneTest()
+        {
+            var server = BackEndStandIn.Server.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            server.StartAsync().Wait();
+            Environment.SetEnvironmentVariable("API_BASE_URL", server.Urls.First() + "/api/");
+        }
+
         protected PhoneTest()
         {
             Phone.Log.Clear();
@@ -23,6 +34,15 @@ namespace DORVOVIK.Mobile.Tests
         }
 
         protected static Page Current => Phone.CurrentPage;
+
+        /// <summary>
+        /// Signs a new user up and logs in through the app's own service, as the login page does.
+        /// </summary>
+        protected static UserTokenModel SignIn(string email, string password = "secret1")
+        {
+            Assert.False(new UserService().Register("Test", "User", email, password).IsError);
+            return App.UserToken = new UserService().Login(email, password).Result;
+        }
 
         protected static T ViewModel<T>() => (T)Current.BindingContext;
 
