@@ -1,5 +1,6 @@
 using DORVOVIK.Mobile.Models;
 using DORVOVIK.Mobile.Services;
+using DORVOVIK.Mobile.ViewModels;
 using DORVOVIK.Mobile.Views;
 using Prism;
 using Prism.Ioc;
@@ -37,6 +38,11 @@ namespace DORVOVIK.Mobile
             containerRegistry.RegisterForNavigation<PrecautionsPage>();
             containerRegistry.RegisterForNavigation<ScanScorePage>();
             containerRegistry.RegisterForNavigation<SettingsPage>();
+            containerRegistry.RegisterForNavigation<ProfilePage>();
+            containerRegistry.RegisterForNavigation<ProfileEditPage>();
+            containerRegistry.RegisterForNavigation<StatusStatWorldPage>();
+            containerRegistry.RegisterForNavigation<ContactsEmergencyPage>();
+            containerRegistry.RegisterDialog<PromptDialogPage, PromptDialogPageViewModel>();
 
             containerRegistry.Register<IUserService, UserService>();
             containerRegistry.Register<ICoronaStatService, CoronaStatService>();

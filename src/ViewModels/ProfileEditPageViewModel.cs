@@ -241,8 +241,7 @@ namespace DORVOVIK.Mobile.ViewModels
                 var userProfile = parameters.GetValue<UserProfileModel>("userProfile");
                 _id = userProfile.Id;
                 _fullName.Value = userProfile.FullName;
-                // Gender is filled from the profile's FullName as the code stands.
-                _gender.Value = userProfile.FullName;
+                _gender.Value = userProfile.Gender;
                 _age = userProfile.Age;
                 _address.Value = userProfile.Address;
                 _zipCode.Value = userProfile.ZipCode;

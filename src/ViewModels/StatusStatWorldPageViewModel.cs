@@ -70,7 +70,7 @@ namespace DORVOVIK.Mobile.ViewModels
             else
             {
                 await Acr.UserDialogs.UserDialogs.Instance
-                    .AlertAsync("Error!", result?.ResponseException?.ExceptionMessage, "OK");
+                    .AlertAsync(result?.ResponseException?.ExceptionMessage, "Error!", "OK");
             }
         }
 

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -48,6 +49,11 @@ namespace Phone
             {
                 Show("GALLERY path?");
                 return Task.FromResult(Answer());
+            };
+            Share.Handler = request =>
+            {
+                Show($"SHARE {request.Title} | {request.Uri}");
+                return Task.CompletedTask;
             };
         }
 

@@ -56,14 +56,15 @@ namespace DORVOVIK.Mobile.Tests
         [Fact]
         public void TheLandingPageOpensEachScreenAndTheInformationScreensArrowReturns()
         {
+            App.UserToken = new Models.UserTokenModel();
             Navigate("SymptomsCheckerPage");
-            var screens = new[] { ("Dashboard", typeof(NewMainPage)), ("Symptoms", typeof(SymptomsPage)),
+            var screens = new[] { ("Dashboard", typeof(NewMainPage)), ("My Profile", typeof(ProfilePage)), ("Symptoms", typeof(SymptomsPage)),
                 ("Precautions", typeof(PrecautionsPage)), ("Scan Score", typeof(ScanScorePage)), ("Settings", typeof(SettingsPage)) };
             foreach (var (button, page) in screens)
             {
                 Tap(button);
                 Assert.IsType(page, Current);
-                Assert.Null(Phone.Do(page == typeof(NewMainPage) ? "back" : "tap left_arrow"));
+                Assert.Null(Phone.Do(page == typeof(NewMainPage) || page == typeof(ProfilePage) ? "back" : "tap left_arrow"));
                 Assert.IsType<SymptomsCheckerPage>(Current);
             }
         }
