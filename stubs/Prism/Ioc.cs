@@ -23,9 +23,7 @@ namespace Prism.Ioc
         void RegisterInstance<T>(T instance);
         /// <summary>Registers the page under its type name (or the given name); its view model follows the naming rule.</summary>
         void RegisterForNavigation<TView>(string name = null) where TView : Page;
-        void RegisterForNavigation<TView, TViewModel>(string name = null) where TView : Page;
-        /// <summary>Registers the dialog view under its type name (or the given name); its view model follows the naming rule.</summary>
-        void RegisterDialog<TView>(string name = null) where TView : VisualElement;
+        /// <summary>Registers the dialog view under its type name (or the given name) with its view model.</summary>
         void RegisterDialog<TView, TViewModel>(string name = null) where TView : VisualElement where TViewModel : IDialogAware;
     }
 

@@ -10,7 +10,6 @@ namespace Prism.Navigation
         Task<INavigationResult> NavigateAsync(string name);
         Task<INavigationResult> NavigateAsync(string name, INavigationParameters parameters);
         Task<INavigationResult> GoBackAsync();
-        Task<INavigationResult> GoBackAsync(INavigationParameters parameters);
     }
 
     public static class NavigationServiceExtensions

@@ -9,7 +9,6 @@ namespace Prism.Services
     public interface IPageDialogService
     {
         Task DisplayAlertAsync(string title, string message, string cancelButton);
-        Task<bool> DisplayAlertAsync(string title, string message, string acceptButton, string cancelButton);
         Task<string> DisplayActionSheetAsync(string title, string cancelButton, string destroyButton, params string[] otherButtons);
     }
 
@@ -17,9 +16,6 @@ namespace Prism.Services
     {
         public Task DisplayAlertAsync(string title, string message, string cancelButton) =>
             CurrentPage().DisplayAlert(title, message, cancelButton);
-
-        public Task<bool> DisplayAlertAsync(string title, string message, string acceptButton, string cancelButton) =>
-            CurrentPage().DisplayAlert(title, message, acceptButton, cancelButton);
 
         public Task<string> DisplayActionSheetAsync(string title, string cancelButton, string destroyButton, params string[] otherButtons) =>
             CurrentPage().DisplayActionSheet(title, cancelButton, destroyButton, otherButtons);

@@ -19,7 +19,6 @@ namespace Prism.Navigation
             "NavigationService", typeof(INavigationService), typeof(PageNavigationService), null);
 
         private const string AbsolutePrefix = "app:///";
-        private static INavigationParameters _goBackParameters;
         private static bool _silent;
         private readonly IContainerProvider _container;
 
@@ -88,14 +87,11 @@ namespace Prism.Navigation
             }
         }
 
-        public Task<INavigationResult> GoBackAsync() => GoBackAsync(null);
-
         /// <summary>Pops inside the top NavigationPage when it has pages to pop, else pops the top modal page.</summary>
-        public async Task<INavigationResult> GoBackAsync(INavigationParameters parameters)
+        public async Task<INavigationResult> GoBackAsync()
         {
             try
             {
-                _goBackParameters = parameters;
                 var navigation = Application.Current.MainPage.Navigation;
                 var top = navigation.ModalStack.LastOrDefault() ?? Application.Current.MainPage;
                 if (top is NavigationPage navigationPage && navigationPage.StackDepth > 1)
@@ -113,10 +109,6 @@ namespace Prism.Navigation
             {
                 return Fail(ex);
             }
-            finally
-            {
-                _goBackParameters = null;
-            }
         }
 
         /// <summary>Called for every page popped from a tracked NavigationPage or from the application's modal stack:
@@ -125,7 +117,7 @@ namespace Prism.Navigation
         {
             if (_silent || popped is DialogPage || popped.BindingContext is IDialogAware)
                 return;
-            var parameters = _goBackParameters ?? new NavigationParameters();
+            var parameters = new NavigationParameters();
             PageUtilities.InvokeAware<INavigationAware>(popped, a => a.OnNavigatedFrom(parameters));
             var revealed = PageUtilities.GetCurrentPage();
             if (revealed != null)

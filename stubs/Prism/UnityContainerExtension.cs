@@ -36,15 +36,6 @@ namespace Prism.Unity
         public void RegisterForNavigation<TView>(string name = null) where TView : Xamarin.Forms.Page =>
             RegisterView(typeof(TView), name);
 
-        public void RegisterForNavigation<TView, TViewModel>(string name = null) where TView : Xamarin.Forms.Page
-        {
-            ViewModelLocator.Register(typeof(TView), typeof(TViewModel));
-            RegisterView(typeof(TView), name);
-        }
-
-        public void RegisterDialog<TView>(string name = null) where TView : Xamarin.Forms.VisualElement =>
-            RegisterView(typeof(TView), name);
-
         public void RegisterDialog<TView, TViewModel>(string name = null)
             where TView : Xamarin.Forms.VisualElement where TViewModel : Services.Dialogs.IDialogAware
         {
