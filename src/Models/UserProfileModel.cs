@@ -12,5 +12,8 @@ namespace DORVOVIK.Mobile.Models
         public string Gender { get; set; }
         public string Address { get; set; }
         public string ZipCode { get; set; }
+        public int CountryId { get; set; }
+        public int StateId { get; set; }
+        public int CityId { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 using DORVOVIK.Mobile.Models;
 using RestSharp;
 using System.Collections.Generic;
+using System.Net;
 
 namespace DORVOVIK.Mobile.Services
 {
@@ -18,7 +19,7 @@ namespace DORVOVIK.Mobile.Services
         }
         public ApiResult<IEnumerable<DiagnosisListModel>> GetDiagnosisCodeList(string searchText)
         {
-            var request = new RestRequest("Shared/DiagnosisCode?searchText=" + searchText, Method.GET);
+            var request = new RestRequest("Shared/DiagnosisCode?searchText=" + WebUtility.UrlEncode(searchText), Method.GET);
             var response = RestClient.Execute<ApiResult<IEnumerable<DiagnosisListModel>>>(request);
             if (response.ErrorException != null)
             {
@@ -40,7 +41,7 @@ namespace DORVOVIK.Mobile.Services
 
         public ApiResult<IEnumerable<ProcedureListModel>> GetProcedureCodeList(string searchText)
         {
-            var request = new RestRequest("Shared/ProcedureCode?searchText=" + searchText, Method.GET);
+            var request = new RestRequest("Shared/ProcedureCode?searchText=" + WebUtility.UrlEncode(searchText), Method.GET);
             var response = RestClient.Execute<ApiResult<IEnumerable<ProcedureListModel>>>(request);
             if (response.ErrorException != null)
             {
@@ -62,7 +63,7 @@ namespace DORVOVIK.Mobile.Services
 
         public ApiResult<IEnumerable<LevelOfCareListModel>> GetLevelofCareList(string searchText)
         {
-            var request = new RestRequest("Shared/LevelOfCareCode?searchText=" + searchText, Method.GET);
+            var request = new RestRequest("Shared/LevelOfCareCode?searchText=" + WebUtility.UrlEncode(searchText), Method.GET);
             var response = RestClient.Execute<ApiResult<IEnumerable<LevelOfCareListModel>>>(request);
             if (response.ErrorException != null)
             {

@@ -23,8 +23,8 @@ namespace DORVOVIK.Mobile.ViewModels
         private readonly IPageDialogService _dialogService;
 
         /// <summary>
-        /// Country, state and city ids start at zero and nothing shown here sets them, so zero is
-        /// what the update sends unless they change elsewhere.
+        /// Country, state and city ids come from the passed profile and nothing shown here changes
+        /// them, so the update sends them back as they were.
         /// </summary>
         private int _id;
         private int _age;
@@ -245,6 +245,9 @@ namespace DORVOVIK.Mobile.ViewModels
                 _age = userProfile.Age;
                 _address.Value = userProfile.Address;
                 _zipCode.Value = userProfile.ZipCode;
+                _countryId = userProfile.CountryId;
+                _stateId = userProfile.StateId;
+                _cityId = userProfile.CityId;
             }
             // The three lists load one after another, each toggling IsBusy on and off.
             await LoadCountryListAsync();

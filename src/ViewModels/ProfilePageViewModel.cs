@@ -164,9 +164,8 @@ namespace DORVOVIK.Mobile.ViewModels
             if (file == null)
                 return;
             IsBusy = true;
-            // Uses the loaded profile's id, so this needs UserProfile to be set by an earlier
-            // LoadProfile.
-            var result = await Task.Run(() => _userService.UplaodProfilePicture(_userProfile.Id, file.Path));
+            // Uses the loaded profile's id, or the signed-in user's when no profile has loaded.
+            var result = await Task.Run(() => _userService.UplaodProfilePicture(_userProfile?.Id ?? App.UserToken.Id, file.Path));
             IsBusy = false;
 
             if (!result.IsError)

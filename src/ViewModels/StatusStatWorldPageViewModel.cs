@@ -58,9 +58,8 @@ namespace DORVOVIK.Mobile.ViewModels
 
             if (!result.IsError)
             {
-                // Appends on every appearance without clearing, so the list grows each time; the
-                // totals are reassigned from this fetch alone.
-                CoronaStatList.AddRange(result.Result, System.Collections.Specialized.NotifyCollectionChangedAction.Add);
+                // Replaces the list on every appearance, so it and the totals come from this fetch alone.
+                CoronaStatList.ReplaceRange(result.Result);
                 // Summed in int, e.g. entries 100 and 250 give 350. Sum on int is checked, so
                 // totals above int.MaxValue throw OverflowException.
                 Total = result.Result.Sum(m => m.TotalCases);

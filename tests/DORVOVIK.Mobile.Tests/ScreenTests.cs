@@ -41,6 +41,32 @@ namespace DORVOVIK.Mobile.Tests
         }
 
         [Fact]
+        public void PhotoUploadAfterAFailedProfileLoadShowsItsResult()
+        {
+            SignIn("pat@profile.example");
+            var address = Environment.GetEnvironmentVariable("API_BASE_URL");
+            Environment.SetEnvironmentVariable("API_BASE_URL", "http://127.0.0.1:9/api/");
+            try
+            {
+                Navigate("ProfilePage");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("API_BASE_URL", address);
+            }
+            Assert.Null(ViewModel<ProfilePageViewModel>().UserProfile);
+
+            var picture = Path.GetTempFileName() + ".png";
+            File.WriteAllBytes(picture, new byte[] { 1 });
+            Phone.Log.Clear();
+            Phone.Answers.Enqueue("Gallery");
+            Phone.Answers.Enqueue(picture);
+            Tap("Change Photo");
+            Assert.StartsWith("ALERT Error! | ", Phone.Log.Last());
+            Assert.False(ViewModel<ProfilePageViewModel>().IsBusy);
+        }
+
+        [Fact]
         public void RemovingAnItemTrimsDropsBlanksAndTakesOnlyTheFirstMatch()
         {
             SignIn("rob@profile.example");
@@ -55,7 +81,7 @@ namespace DORVOVIK.Mobile.Tests
         public void EditProfileIsFilledFromTheProfileAndUpdatesIt()
         {
             var user = SignIn("eve@profile.example");
-            Assert.False(new UserService().UpdateProfile(user.Id, "Eve Stone", 30, "F", "1 Main St", 0, 0, 0, "12345").IsError);
+            Assert.False(new UserService().UpdateProfile(user.Id, "Eve Stone", 30, "F", "1 Main St", 3, 5, 7, "12345").IsError);
             Navigate("ProfilePage");
             Tap("Edit Profile");
             var edit = ViewModel<ProfileEditPageViewModel>();
@@ -77,6 +103,8 @@ namespace DORVOVIK.Mobile.Tests
             Assert.IsType<ProfilePage>(Current);
             Assert.Equal("Eve Rivers", ViewModel<ProfilePageViewModel>().UserProfile.FullName);
             Assert.Equal("2 High St", ViewModel<ProfilePageViewModel>().UserProfile.Address);
+            var saved = ViewModel<ProfilePageViewModel>().UserProfile;
+            Assert.Equal((3, 5, 7), (saved.CountryId, saved.StateId, saved.CityId));
         }
 
         [Fact]
@@ -89,6 +117,9 @@ namespace DORVOVIK.Mobile.Tests
             Assert.Equal(world.CoronaStatList.Sum(c => c.TotalCases), world.Total);
             Assert.Equal(world.CoronaStatList.Sum(c => c.TotalDeaths), world.Death);
             Assert.Equal(world.CoronaStatList.Sum(c => c.TotalRecovered), world.Recovered);
+            var count = world.CoronaStatList.Count;
+            Phone.Loop.Run(world.OnAppearing);
+            Assert.Equal(count, world.CoronaStatList.Count);
             Phone.Do("back");
 
             var address = Environment.GetEnvironmentVariable("API_BASE_URL");
