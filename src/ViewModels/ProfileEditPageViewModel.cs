@@ -231,12 +231,12 @@ namespace DORVOVIK.Mobile.ViewModels
         }
         /// <summary>
         /// async void: exceptions from the loads are not observed by the caller. The id defaults to
-        /// the signed-in user and is replaced by the passed profile's id when one is given.
+        /// the signed-in user and is replaced by the passed profile's id when one is given and not null.
         /// </summary>
         public async void Initialize(INavigationParameters parameters)
         {
             _id = App.UserToken.Id;
-            if(parameters.ContainsKey("userProfile"))
+            if(parameters.ContainsKey("userProfile") && parameters.GetValue<UserProfileModel>("userProfile") != null)
             {
                 var userProfile = parameters.GetValue<UserProfileModel>("userProfile");
                 _id = userProfile.Id;

@@ -41,7 +41,7 @@ namespace DORVOVIK.Mobile.Tests
         }
 
         [Fact]
-        public void PhotoUploadAfterAFailedProfileLoadShowsItsResult()
+        public void PhotoUploadAndEditAfterAFailedProfileLoadStillRun()
         {
             SignIn("pat@profile.example");
             var address = Environment.GetEnvironmentVariable("API_BASE_URL");
@@ -64,6 +64,9 @@ namespace DORVOVIK.Mobile.Tests
             Tap("Change Photo");
             Assert.StartsWith("ALERT Error! | ", Phone.Log.Last());
             Assert.False(ViewModel<ProfilePageViewModel>().IsBusy);
+
+            Tap("Edit Profile");
+            Assert.NotEmpty(ViewModel<ProfileEditPageViewModel>().CountryList);
         }
 
         [Fact]
