@@ -236,9 +236,8 @@ namespace DORVOVIK.Mobile.ViewModels
         public async void Initialize(INavigationParameters parameters)
         {
             _id = App.UserToken.Id;
-            if(parameters.ContainsKey("userProfile") && parameters.GetValue<UserProfileModel>("userProfile") != null)
+            if(parameters.GetValue<UserProfileModel>("userProfile") is UserProfileModel userProfile)
             {
-                var userProfile = parameters.GetValue<UserProfileModel>("userProfile");
                 _id = userProfile.Id;
                 _fullName.Value = userProfile.FullName;
                 _gender.Value = userProfile.Gender;
