@@ -153,18 +153,12 @@ namespace DORVOVIK.Mobile.Tests
         {
             Assert.Equal("Unauthorized", new UserService().GetProfile().ResponseException.ExceptionMessage);
 
-            var address = Environment.GetEnvironmentVariable("API_BASE_URL");
-            Environment.SetEnvironmentVariable("API_BASE_URL", "http://127.0.0.1:9/api/");
-            try
+            WhileServerIsDown(() =>
             {
                 var result = new CoronaStatService().GetWorldCoronaStats();
                 Assert.True(result.IsError);
                 Assert.False(string.IsNullOrEmpty(result.ResponseException.ExceptionMessage));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("API_BASE_URL", address);
-            }
+            });
         }
     }
 }

@@ -44,6 +44,23 @@ namespace DORVOVIK.Mobile.Tests
             return App.UserToken = new UserService().Login(email, password).Result;
         }
 
+        /// <summary>
+        /// Runs the action with the services built in it pointed at a port where no server listens.
+        /// </summary>
+        protected static void WhileServerIsDown(Action action)
+        {
+            var address = Environment.GetEnvironmentVariable("API_BASE_URL");
+            Environment.SetEnvironmentVariable("API_BASE_URL", "http://127.0.0.1:9/api/");
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("API_BASE_URL", address);
+            }
+        }
+
         protected static T ViewModel<T>() => (T)Current.BindingContext;
 
         protected static void Tap(string name) => Assert.Null(Phone.Do("tap " + name));

@@ -3,7 +3,6 @@ using DORVOVIK.Mobile.Services;
 using DORVOVIK.Mobile.ViewModels;
 using DORVOVIK.Mobile.Views;
 using Prism.Services.Dialogs;
-using System;
 using System.IO;
 using System.Linq;
 using Xamarin.Forms;
@@ -44,16 +43,7 @@ namespace DORVOVIK.Mobile.Tests
         public void PhotoUploadAndEditAfterAFailedProfileLoadStillRun()
         {
             SignIn("pat@profile.example");
-            var address = Environment.GetEnvironmentVariable("API_BASE_URL");
-            Environment.SetEnvironmentVariable("API_BASE_URL", "http://127.0.0.1:9/api/");
-            try
-            {
-                Navigate("ProfilePage");
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("API_BASE_URL", address);
-            }
+            WhileServerIsDown(() => Navigate("ProfilePage"));
             Assert.Null(ViewModel<ProfilePageViewModel>().UserProfile);
 
             var picture = Path.GetTempFileName() + ".png";
@@ -125,18 +115,12 @@ namespace DORVOVIK.Mobile.Tests
             Assert.Equal(count, world.CoronaStatList.Count);
             Phone.Do("back");
 
-            var address = Environment.GetEnvironmentVariable("API_BASE_URL");
-            Environment.SetEnvironmentVariable("API_BASE_URL", "http://127.0.0.1:9/api/");
-            try
+            WhileServerIsDown(() =>
             {
                 Tap("right_arrow");
                 Assert.StartsWith("ALERT Error! | ", Phone.Log.Last());
                 Assert.Empty(ViewModel<StatusStatWorldPageViewModel>().CoronaStatList);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("API_BASE_URL", address);
-            }
+            });
         }
 
         [Fact]
