@@ -20,7 +20,7 @@ namespace DORVOVIK.Mobile.Services
         /// <summary>
         /// Uploads the picture at the given file path for that user.
         /// </summary>
-        ApiResult UplaodProfilePicture(int userId, string filePath);
+        ApiResult UploadProfilePicture(int userId, string filePath);
         /// <summary>
         /// Country, state and city are sent as ids.
         /// </summary>

@@ -77,7 +77,7 @@ namespace DORVOVIK.Mobile.Services
             return response.Data;
         }
 
-        public ApiResult UplaodProfilePicture(int userId, string filePath)
+        public ApiResult UploadProfilePicture(int userId, string filePath)
         {
             var request = new RestRequest("User/UploadProfilePicture", Method.POST);
             request.AddParameter("userId", userId);

@@ -114,7 +114,7 @@ namespace DORVOVIK.Mobile.ViewModels
         {
             var isOTPValid = false;
             var isPasswordValid = false;
-            var isConfirPasswordValid = false;
+            var isConfirmPasswordValid = false;
 
             if (string.IsNullOrEmpty(type) || type == "OTP")
             {
@@ -126,9 +126,9 @@ namespace DORVOVIK.Mobile.ViewModels
             }
             if (string.IsNullOrEmpty(type) || type == "ConfirmPassword")
             {
-                isConfirPasswordValid = _confirmPassword.Validate();
+                isConfirmPasswordValid = _confirmPassword.Validate();
             }
-            return isOTPValid && isPasswordValid && isConfirPasswordValid;
+            return isOTPValid && isPasswordValid && isConfirmPasswordValid;
         }
         public void Initialize(INavigationParameters parameters)
         {

@@ -53,10 +53,10 @@ namespace DORVOVIK.Mobile.ViewModels
         public DelegateCommand<string> RemoveProcedureCommand { get; set; }
 
         public ProfilePageViewModel(INavigationService nav,
-                                    IPageDialogService dialogServivce,
+                                    IPageDialogService dialogService,
                                     IUserService userService) : base(nav)
         {
-            _dialogService = dialogServivce;
+            _dialogService = dialogService;
             _userService = userService;
             Title = "My Profile";
             UploadProfileImageCommand = new DelegateCommand(async () => await UploadProfileImage());
@@ -165,7 +165,7 @@ namespace DORVOVIK.Mobile.ViewModels
                 return;
             IsBusy = true;
             // Uses the loaded profile's id, or the signed-in user's when no profile has loaded.
-            var result = await Task.Run(() => _userService.UplaodProfilePicture(_userProfile?.Id ?? App.UserToken.Id, file.Path));
+            var result = await Task.Run(() => _userService.UploadProfilePicture(_userProfile?.Id ?? App.UserToken.Id, file.Path));
             IsBusy = false;
 
             if (!result.IsError)
