@@ -191,10 +191,7 @@ namespace DORVOVIK.Mobile.ViewModels
                 await _dialogService.DisplayAlertAsync("Error!", result?.ResponseException?.ExceptionMessage, "OK");
             }
         }
-        /// <summary>
-        /// Despite its name this loads the state list into StateList.
-        /// </summary>
-        async Task LoadCityListAsync()
+        async Task LoadStateListAsync()
         {
             IsBusy = true;
             var result = await Task.Run(()
@@ -210,10 +207,7 @@ namespace DORVOVIK.Mobile.ViewModels
                 await _dialogService.DisplayAlertAsync("Error!", result?.ResponseException?.ExceptionMessage, "OK");
             }
         }
-        /// <summary>
-        /// Despite its name this loads the city list into CityList.
-        /// </summary>
-        async Task LoadStateListAsync()
+        async Task LoadCityListAsync()
         {
             IsBusy = true;
             var result = await Task.Run(()
@@ -250,8 +244,8 @@ namespace DORVOVIK.Mobile.ViewModels
             }
             // The three lists load one after another, each toggling IsBusy on and off.
             await LoadCountryListAsync();
-            await LoadStateListAsync();
             await LoadCityListAsync();
+            await LoadStateListAsync();
         }
     }
 }

@@ -94,17 +94,17 @@ namespace DORVOVIK.Mobile.ViewModels
         }
         public bool Validate(string type)
         {
-            bool isValidName = false, isValidPassword = false;
+            bool isValidEmail = false, isValidPassword = false;
             if (String.IsNullOrEmpty(type) || type == "Email")
             {
-                isValidName = _email.Validate();
+                isValidEmail = _email.Validate();
             }
 
             if (String.IsNullOrEmpty(type) || type == "Password")
             {
                 isValidPassword = _password.Validate();
             }
-            return (isValidName && isValidPassword);
+            return (isValidEmail && isValidPassword);
         }
 
         public void Initialize(INavigationParameters parameters)
