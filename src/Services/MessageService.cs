@@ -11,10 +11,9 @@ namespace DORVOVIK.Mobile.Services
         {
             string hubUrl = BaseUrl.Remove(BaseUrl.Length - 4);
 
-            HubConnection connection = new HubConnectionBuilder()
+            return new HubConnectionBuilder()
             .WithUrl($"{hubUrl}UserNotificationHub?userId={userId}")
             .Build();
-            return connection;
         }
 
         public ApiResult<IEnumerable<ChatUserModel>> GetChatUsers()
